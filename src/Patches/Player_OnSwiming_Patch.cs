@@ -1,0 +1,41 @@
+using HarmonyLib;
+using Logger = Jotunn.Logger;
+using EnhancedPotions.Core;
+using EnhancedPotions.Utils;
+
+namespace EnhancedPotions.Patches
+{
+    /// <summary>
+    /// Runs before every OnSwiming call, rescaling both drain rates each time.
+    /// </summary>
+    [HarmonyPatch(typeof(Player), "OnSwiming")]
+    public static class Player_OnSwiming_Patch
+    {
+        private static float? _startingSwimStaminaDrainMaxSkill;
+        private static float? _startingSwimStaminaDrainMinSkill;
+
+        private static void Prefix(ref Player __instance)
+        {
+            float? temp = __instance.GetEffectTotalMultiplier(PotionEffects.SwimDrainFactor);
+            if (temp != null)
+            {
+                // The unscaled rate is captured only on first use, so later calls always scale
+                // from the original rather than compounding; the stored values are static, shared
+                // by every Player instance.
+                _startingSwimStaminaDrainMinSkill ??= __instance.m_swimStaminaDrainMinSkill;
+                __instance.m_swimStaminaDrainMinSkill = _startingSwimStaminaDrainMinSkill.Value * temp.Value;
+
+                _startingSwimStaminaDrainMaxSkill ??= __instance.m_swimStaminaDrainMaxSkill;
+                __instance.m_swimStaminaDrainMaxSkill = _startingSwimStaminaDrainMaxSkill.Value * temp.Value;
+                return;
+            }
+            // Restores originals only once both were captured; before any effect has applied, the
+            // fields are left untouched.
+            if (_startingSwimStaminaDrainMinSkill.HasValue && _startingSwimStaminaDrainMaxSkill.HasValue)
+            {
+                __instance.m_swimStaminaDrainMinSkill = _startingSwimStaminaDrainMinSkill.Value;
+                __instance.m_swimStaminaDrainMaxSkill = _startingSwimStaminaDrainMaxSkill.Value;
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using EnhancedPotions.Core;
+using EnhancedPotions.Utils;
+using HarmonyLib;
+
+namespace EnhancedPotions.Patches;
+
+[HarmonyPatch(typeof(SEMan), nameof(SEMan.HaveStatusEffect), typeof(string))]
+public static class SEMan_HaveStatusEffect_Patch
+{
+    private const string WetStatusEffectName = "Wet";
+    /// <summary>
+    /// The same stable hash form that AddStatusEffect receives as nameHash.
+    /// </summary>
+    private static readonly int WetStatusEffectNameHash = StringExtensionMethods.GetStableHashCode(WetStatusEffectName);
+
+    /// <summary>
+    /// While Waterproof is active, any lingering Wet effect is removed on each query.
+    /// </summary>
+    private static void Postfix(ref string name, ref bool __result, ref SEMan __instance)
+    {
+        if (HasWetEffectAndWaterproofPotion(WetStatusEffectNameHash, __instance))
+        {
+            __instance.RemoveStatusEffect(WetStatusEffectNameHash, true);
+            __result = false;
+        }
+    }
+
+    public static bool HasWetEffectAndWaterproofPotion(int nameHash, SEMan __instance)
+    {
+        return nameHash == WetStatusEffectNameHash && __instance.HasEffect(PotionEffects.Waterproof);
+    }
+}
