@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using EnhancedPotions.Core;
 using HarmonyLib;
-using JotunnLib.Managers;
 
 namespace EnhancedPotions.Patches
 {
@@ -34,8 +33,8 @@ namespace EnhancedPotions.Patches
 				for (int i = 0; i < Conversions.Count; i++) {
 					SimpleItemConversion conversion = Conversions[i];
 					Fermenter.ItemConversion itemConversion = new Fermenter.ItemConversion {
-						m_from = ObjectManager.Instance.GetItemDrop(conversion.PrefabNameFrom),
-						m_to = ObjectManager.Instance.GetItemDrop(conversion.PrefabNameTo),
+						m_from = ObjectDB.instance.GetItemPrefab(conversion.PrefabNameFrom).GetComponent<ItemDrop>(),
+						m_to = ObjectDB.instance.GetItemPrefab(conversion.PrefabNameTo).GetComponent<ItemDrop>(),
 						m_producedItems = conversion.Quantity
 					};
 					BuiltConversions.Add(itemConversion);

@@ -1,5 +1,4 @@
 using HarmonyLib;
-using Logger = Jotunn.Logger;
 using EnhancedPotions.Core;
 using EnhancedPotions.Utils;
 
@@ -13,6 +12,11 @@ namespace EnhancedPotions.Patches
     {
         private static float? _startingSwimStaminaDrainMaxSkill;
         private static float? _startingSwimStaminaDrainMinSkill;
+
+        /// <summary>
+        /// Newer game versions have no OnSwiming; the patch is skipped there, so PatchAll goes on.
+        /// </summary>
+        private static bool Prepare() => AccessTools.DeclaredMethod(typeof(Player), "OnSwiming") != null;
 
         private static void Prefix(ref Player __instance)
         {
