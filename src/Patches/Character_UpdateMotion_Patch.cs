@@ -147,6 +147,10 @@ public static class Character_UpdateMotion_Patch
                 }
             }
         }
+        else
+        {
+            _flyActivated = false;
+        }
     }
 
     /// <summary>

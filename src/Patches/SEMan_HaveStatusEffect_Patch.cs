@@ -14,11 +14,11 @@ public static class SEMan_HaveStatusEffect_Patch
     private static readonly int WetStatusEffectNameHash = StringExtensionMethods.GetStableHashCode(WetStatusEffectName);
 
     /// <summary>
-    /// While Waterproof is active, any lingering Wet effect is removed on each query.
+    /// While Waterproof is active, any lingering Wet effect is removed on each query for Wet.
     /// </summary>
     private static void Postfix(ref string name, ref bool __result, ref SEMan __instance)
     {
-        if (HasWetEffectAndWaterproofPotion(WetStatusEffectNameHash, __instance))
+        if (HasWetEffectAndWaterproofPotion(name.GetStableHashCode(), __instance))
         {
             __instance.RemoveStatusEffect(WetStatusEffectNameHash, true);
             __result = false;

@@ -87,6 +87,7 @@ public class EffectTests
         Assert.True(_host.Eat(player, "WaterproofPotion"));
 
         Assert.False(seMan.HaveStatusEffect("Wet"));
+        Assert.True(seMan.HaveStatusEffect("SE_WaterproofMeadBase"));
         Assert.Null(seMan.AddStatusEffect(wet));
         Assert.DoesNotContain(seMan.GetStatusEffects(), effect => effect.name == "Wet");
     }
