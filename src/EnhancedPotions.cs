@@ -89,7 +89,7 @@ public class EnhancedPotions : BaseUnityPlugin
                             "Recipe requirements separated by commas. **MAXIMUM** of 4 requirements. Format: ItemId:Quantity")
                         .Value.GetCommaSeparatedValues();
                 
-                    string iName = Config
+                    string recipeItemName = Config
                         .Bind(sectionName, "ItemName", itemName,
                             $"Name of the item. **Caution** changing it after unlocking recipes or " +
                             $"creating the items in game. For example in English it will show: \"Mead Base: " +
@@ -106,50 +106,50 @@ public class EnhancedPotions : BaseUnityPlugin
                             "Quantity of the potions after fermenting")
                         .Value;
                 
-                    int cd = Config
+                    int effectDuration = Config
                         .Bind(sectionName, "Cooldown", cooldown,
                             "How long the effect will last in seconds")
                         .Value;
                 
-                    string effectTt = Config
+                    string tooltip = Config
                         .Bind(sectionName, "EffectTooltip", effectTooltip,
                             "Message shown in the effects panel")
                         .Value;
                 
-                    string pDescription = Config
+                    string description = Config
                         .Bind(sectionName, "PotionDescription", potionDescription,
                             "Shown in potion's tooltip")
                         .Value;
                 
-                    string pMessage = Config
+                    string message = Config
                         .Bind(sectionName, "ConsumptionMessage", consumptionMessage,
                             "Message to show when the potion in consumed")
                         .Value;
                 
                     // "Weight:250" gives a single entry. The effect name and its value are split
                     // later.
-                    string[] e = effects.GetCommaSeparatedValues();
+                    string[] effectsList = effects.GetCommaSeparatedValues();
 
-                    return new PotionConfig(recipeEnabled, meadPrefabName, potionPrefabName, iName, requirementsList, 
-                        meadOutput, potionOutput, cd, effectTt, pDescription, pMessage, e);
+                    return new PotionConfig(recipeEnabled, meadPrefabName, potionPrefabName, recipeItemName, requirementsList, 
+                        meadOutput, potionOutput, effectDuration, tooltip, description, message, effectsList);
                 }
                 
                 // Only these two recipes are read from the old file.
-                PotionConfig puffa = CreatePotionRecipe(
+                PotionConfig weightRecipe = CreatePotionRecipe(
                     "WeightMeadBase", "WeightPotion", "Megingjord's extract", 
                     "TrophyFrostTroll:10,DragonEgg:1,BeltStrength:1,LoxPie:5", 1, 5, 600, 
                     "Increased max carry weight", "Gives the drinker a god's strength", "You feel strong like a god",
                     $"{PotionEffects.Weight}:250");
             
-                PotionConfig lok = CreatePotionRecipe("PortalMeadBase", "PortalPotion", "Bifröst's apozem",
+                PotionConfig portalRecipe = CreatePotionRecipe("PortalMeadBase", "PortalPotion", "Bifröst's apozem",
                     "GreydwarfEye:200,SurtlingCore:10,DragonEgg:1,Needle:15", 1, 5, 450,
                     "Portal usage without any restrictions", "Allows unrestricted Portal use", 
                     "You feel transcendent", $"{PotionEffects.Portal}:0");
                 
                 // Settings are saved before the rename, so a failed save leaves the old file to be
                 // migrated again.
-                SettingsManager.MigratePotionCfgFile(_settings, puffa);
-                SettingsManager.MigratePotionCfgFile(_settings, lok);
+                SettingsManager.MigratePotionCfgFile(_settings, weightRecipe);
+                SettingsManager.MigratePotionCfgFile(_settings, portalRecipe);
                 SettingsManager.Save(_settings);
                 
                 // The timestamp suffix keeps renames from colliding when migration has run before.
