@@ -50,9 +50,9 @@ public static class Character_UpdateMotion_Patch
     /// A first Jump press opens a 0.5 s window. A press inside that window while one press is
     /// counted toggles flight. When the window expires, the count resets to 0.
     /// </summary>
-    private static void UpdateFly(Character __instance, float dt)
+    private static void UpdateFly(Character character, float dt)
     {
-        if (__instance.HasFlyEffect())
+        if (character.HasFlyEffect())
         {
             if (ZInput.GetButtonDown("Jump"))
             {
@@ -62,17 +62,17 @@ public static class Character_UpdateMotion_Patch
                     
                     if (_flyActivated)
                     {
-                        __instance.m_sliding = true;
-                        Vector3 currentVel = __instance.m_currentVel;
+                        character.m_sliding = true;
+                        Vector3 currentVel = character.m_currentVel;
                         // Adding 30 and lerping halfway gives a launch of +15 on y.
                         currentVel.y += 30F;
-                        __instance.m_currentVel =
-                            Vector3.Lerp(__instance.m_currentVel, currentVel, 0.5F);
-                        __instance.m_body.velocity = __instance.m_currentVel;
+                        character.m_currentVel =
+                            Vector3.Lerp(character.m_currentVel, currentVel, 0.5F);
+                        character.m_body.velocity = character.m_currentVel;
                         // Resetting the max air altitude to the current height keeps fall height
                         // from building up.
-                        __instance.m_maxAirAltitude = __instance.transform.position.y;
-                        __instance.m_sliding = false;
+                        character.m_maxAirAltitude = character.transform.position.y;
+                        character.m_sliding = false;
                     }
                 }
                 else
@@ -84,7 +84,7 @@ public static class Character_UpdateMotion_Patch
 
             if (_flightActivationTimer > 0F)
             {
-                _flightActivationTimer -= 1F * dt;
+                _flightActivationTimer -= dt;
             }
             else
             {
@@ -93,11 +93,11 @@ public static class Character_UpdateMotion_Patch
             
             // Flight is paused, not cancelled, while the player can't move, is swimming or is
             // encumbered.
-            if (_flyActivated && __instance.CanMove() && !__instance.IsSwimming() && !__instance.IsEncumbered())
+            if (_flyActivated && character.CanMove() && !character.IsSwimming() && !character.IsEncumbered())
             {
                 // Walking at a speed factor of 1 gives a vertical speed of 6. Ascending then costs
                 // 0.012 × 6 = 0.072 stamina per frame, since the cost is not scaled by dt.
-                float runSpeed = __instance.GetRunSpeedFactor() * (__instance.m_run ? __instance.m_runSpeed : 6F);
+                float runSpeed = character.GetRunSpeedFactor() * (character.m_run ? character.m_runSpeed : 6F);
                 float stamina = 0F;
                 FlyingDirection flyingDirection = FlyingDirection.None;
                 
@@ -111,39 +111,39 @@ public static class Character_UpdateMotion_Patch
                     flyingDirection = FlyingDirection.Down;
                     stamina = 0.0085F * runSpeed;
                 }
-                Vector3 currentVel = __instance.m_currentVel;
+                Vector3 currentVel = character.m_currentVel;
 
                 // Without enough stamina the input is ignored and only the manual gravity below
                 // applies.
-                if (flyingDirection != FlyingDirection.None && __instance.HaveStamina(stamina))
+                if (flyingDirection != FlyingDirection.None && character.HaveStamina(stamina))
                 {
                     currentVel.y =
                         runSpeed *
                         (flyingDirection == FlyingDirection.Up ? 1 : -1);
-                    __instance.UseStamina(stamina);
+                    character.UseStamina(stamina);
                 }
                 
-                if (!__instance.IsOnGround())
+                if (!character.IsOnGround())
                 {
                     // Manual gravity of 75 per second is applied because the rigidbody's own
                     // gravity is turned off.
                     currentVel.y -= 75F * dt;
                 }
 
-                __instance.m_body.useGravity = false;
-                __instance.m_currentVel =
-                    Vector3.Lerp(__instance.m_currentVel, currentVel, 0.5F);
-                __instance.m_body.velocity = __instance.m_currentVel;
-                __instance.m_maxAirAltitude = __instance.transform.position.y;
-                __instance.m_body.angularVelocity = Vector3.zero;
+                character.m_body.useGravity = false;
+                character.m_currentVel =
+                    Vector3.Lerp(character.m_currentVel, currentVel, 0.5F);
+                character.m_body.velocity = character.m_currentVel;
+                character.m_maxAirAltitude = character.transform.position.y;
+                character.m_body.angularVelocity = Vector3.zero;
                 
-                if (!__instance.IsOnGround())
+                if (!character.IsOnGround())
                 {
                     // The animator is told the player is grounded and still, so no fall or swim
                     // animation plays in midair.
-                    __instance.m_zanim.SetFloat(Character.s_forwardSpeed, 0F);
-                    __instance.m_zanim.SetBool(Character.s_inWater, false);
-                    __instance.m_zanim.SetBool(Character.s_onGround, true);
+                    character.m_zanim.SetFloat(Character.s_forwardSpeed, 0F);
+                    character.m_zanim.SetBool(Character.s_inWater, false);
+                    character.m_zanim.SetBool(Character.s_onGround, true);
                 }
             }
         }
@@ -158,43 +158,43 @@ public static class Character_UpdateMotion_Patch
     /// camera may go below the surface. Otherwise these fields are reset every frame to 0.3, true
     /// and 1.
     /// </summary>
-    private static void UpdateWaterSink(Player __instance, float dt)
+    private static void UpdateWaterSink(Player player, float dt)
     {
-        if (__instance.HasWaterSinkEffect() && __instance.IsSwimming())
+        if (player.HasWaterSinkEffect() && player.IsSwimming())
         {
             GameCamera.instance.m_minWaterDistance = -100f;
-            __instance.m_canSwim = false;
-            __instance.m_staminaRegenDelay = WalkingUnderWaterStaminaDelay;
+            player.m_canSwim = false;
+            player.m_staminaRegenDelay = WalkingUnderWaterStaminaDelay;
 
             // Stamina drains only while actually moving, meaning speed above 0.1 and a move input
             // held. Half a second of movement costs 1.75.
-            if (__instance.m_body.velocity.magnitude > 0.1f
-                && __instance.m_moveDir != Vector3.zero)
+            if (player.m_body.velocity.magnitude > 0.1f
+                && player.m_moveDir != Vector3.zero)
             {
-                __instance.UseStamina(WalkingUnderWaterStaminaConsumption * dt);
+                player.UseStamina(WalkingUnderWaterStaminaConsumption * dt);
             }
 
-            Vector3 currentVel = __instance.m_currentVel;
-            if (!__instance.IsOnGround())
+            Vector3 currentVel = player.m_currentVel;
+            if (!player.IsOnGround())
             {
                 currentVel.y -= 75F * dt;
             }
 
-            __instance.m_currentVel =
-                Vector3.Lerp(__instance.m_currentVel, currentVel, 0.5f);
-            __instance.m_body.velocity = __instance.m_currentVel;
-            __instance.m_maxAirAltitude = __instance.transform.position.y;
-            __instance.m_body.angularVelocity = Vector3.zero;
-            __instance.m_zanim.SetBool(Character.s_onGround, true);
+            player.m_currentVel =
+                Vector3.Lerp(player.m_currentVel, currentVel, 0.5f);
+            player.m_body.velocity = player.m_currentVel;
+            player.m_maxAirAltitude = player.transform.position.y;
+            player.m_body.angularVelocity = Vector3.zero;
+            player.m_zanim.SetBool(Character.s_onGround, true);
             // The encumbered pose shows when stamina is empty, which is also when the CanMove
             // patch stops movement.
-            __instance.m_zanim.SetBool(Character.s_encumbered, !__instance.HaveStamina(0));
+            player.m_zanim.SetBool(Character.s_encumbered, !player.HaveStamina(0));
         }
         else
         {
             GameCamera.instance.m_minWaterDistance = 0.3f;
-            __instance.m_canSwim = true;
-            __instance.m_staminaRegenDelay = 1F;
+            player.m_canSwim = true;
+            player.m_staminaRegenDelay = 1F;
         }
     }
 }
