@@ -25,8 +25,8 @@ public static class SEMan_HaveStatusEffect_Patch
         }
     }
 
-    public static bool HasWetEffectAndWaterproofPotion(int nameHash, SEMan __instance)
+    public static bool HasWetEffectAndWaterproofPotion(int nameHash, SEMan seMan)
     {
-        return nameHash == WetStatusEffectNameHash && __instance.HasEffect(PotionEffects.Waterproof);
+        return nameHash == WetStatusEffectNameHash && seMan.HasEffect(PotionEffects.Waterproof);
     }
 }
