@@ -20,17 +20,17 @@ namespace EnhancedPotions.Patches
 
         private static void Prefix(ref Player __instance)
         {
-            float? temp = __instance.GetEffectTotalMultiplier(PotionEffects.SwimDrainFactor);
-            if (temp != null)
+            float? swimDrainFactor = __instance.GetEffectTotalMultiplier(PotionEffects.SwimDrainFactor);
+            if (swimDrainFactor != null)
             {
                 // The unscaled rate is captured only on first use, so later calls always scale
                 // from the original rather than compounding; the stored values are static, shared
                 // by every Player instance.
                 _startingSwimStaminaDrainMinSkill ??= __instance.m_swimStaminaDrainMinSkill;
-                __instance.m_swimStaminaDrainMinSkill = _startingSwimStaminaDrainMinSkill.Value * temp.Value;
+                __instance.m_swimStaminaDrainMinSkill = _startingSwimStaminaDrainMinSkill.Value * swimDrainFactor.Value;
 
                 _startingSwimStaminaDrainMaxSkill ??= __instance.m_swimStaminaDrainMaxSkill;
-                __instance.m_swimStaminaDrainMaxSkill = _startingSwimStaminaDrainMaxSkill.Value * temp.Value;
+                __instance.m_swimStaminaDrainMaxSkill = _startingSwimStaminaDrainMaxSkill.Value * swimDrainFactor.Value;
                 return;
             }
             // Restores originals only once both were captured; before any effect has applied, the
