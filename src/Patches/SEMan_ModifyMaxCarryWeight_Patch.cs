@@ -14,13 +14,13 @@ namespace EnhancedPotions.Patches;
 [HarmonyPatch(typeof(SEMan), nameof(SEMan.ModifyMaxCarryWeight))]
 public static class SEMan_ModifyMaxCarryWeight_Patch
 {
-    private static bool? _valheimPlusPlayerConfigIsEnable;
+    private static bool? _valheimPlusPlayerConfigEnabled;
 
     /// <summary>
     /// Read through reflection, so there is no build-time dependency. A missing type, property or
     /// field yields false, and so does the case where no patch on ModifyMaxCarryWeight exists.
     /// </summary>
-    private static bool IsValheimPlusPlayerConfigIsEnable()
+    private static bool IsValheimPlusPlayerConfigEnabled()
     {
         try
         {
@@ -50,9 +50,9 @@ public static class SEMan_ModifyMaxCarryWeight_Patch
     private static void Postfix(ref SEMan __instance, ref float baseLimit, ref float limit)
     {
         // Checked once and cached for the session, so later config changes aren't seen.
-        _valheimPlusPlayerConfigIsEnable ??= IsValheimPlusPlayerConfigIsEnable();
+        _valheimPlusPlayerConfigEnabled ??= IsValheimPlusPlayerConfigEnabled();
 
-        if (!_valheimPlusPlayerConfigIsEnable.GetValueOrDefault())
+        if (!_valheimPlusPlayerConfigEnabled.GetValueOrDefault())
         {
             return;
         }

@@ -27,7 +27,7 @@ public class EffectTests
     {
         _valheimPlus ??= new GameObject("ValheimPlus").AddComponent<ValheimPlusPlugin>();
         FieldInfo cached = typeof(SEMan_ModifyMaxCarryWeight_Patch)
-            .GetField("_valheimPlusPlayerConfigIsEnable", BindingFlags.NonPublic | BindingFlags.Static)!;
+            .GetField("_valheimPlusPlayerConfigEnabled", BindingFlags.NonPublic | BindingFlags.Static)!;
         Configuration.Current.Player.IsEnabled = true;
         Configuration.Current.Player.baseMaximumCarryWeight = 500F;
         cached.SetValue(null, null);
