@@ -32,12 +32,11 @@ namespace EnhancedPotions.Patches
 			if (!BuiltConversions.Any()) {
 				for (int i = 0; i < Conversions.Count; i++) {
 					SimpleItemConversion conversion = Conversions[i];
-					Fermenter.ItemConversion itemConversion = new Fermenter.ItemConversion {
+					BuiltConversions.Add(new Fermenter.ItemConversion {
 						m_from = ObjectDB.instance.GetItemPrefab(conversion.PrefabNameFrom).GetComponent<ItemDrop>(),
 						m_to = ObjectDB.instance.GetItemPrefab(conversion.PrefabNameTo).GetComponent<ItemDrop>(),
 						m_producedItems = conversion.Quantity
-					};
-					BuiltConversions.Add(itemConversion);
+					});
 				}
 			}
 
